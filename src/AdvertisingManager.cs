@@ -89,6 +89,8 @@ public class AdvertisingManager : MonoBehaviour
 	{
 		UM_InAppPurchaseManager.OnPurchaseFlowFinishedAction += OnPurchaseFinished;
 		UM_InAppPurchaseManager.OnBillingConnectFinishedAction += OnConnectFinished;	
+		IOSInAppPurchaseManager.OnStoreKitInitComplete += OnStoreKitInitComplete;
+		IOSInAppPurchaseManager.OnRestoreComplete += OnRestoreComplete;
         
 		SA_Singleton<UM_InAppPurchaseManager>.instance.Init ();
 	}

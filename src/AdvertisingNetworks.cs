@@ -1,0 +1,6 @@
+public enum AdvertisingNetworks {
+	admob,
+	chartboost,
+	adcolony,
+	superawesome
+}

@@ -1,0 +1,7 @@
+public enum PromoMoment {
+	Start,
+	BackToIndex,
+	AppClose,
+	InterstitialClose,
+	BackFromOpenedAd
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour {
+
+	private static T _instance;
+	public static T Instance{ get{ if(_instance == null) _instance = GameObject.FindObjectOfType<T>(); return _instance;}}
+}

@@ -1,0 +1,7 @@
+public enum UndoAction {
+	create,
+	createfillobject,
+	changecolor,
+	move,
+	removestamp
+}
