@@ -1,0 +1,110 @@
+using Xunit;
+
+// The start, settings from the web, performance, languages and the bars.
+public class StartTests
+{
+	[Fact]
+	public void FirstStartLoadsTheSceneWithDefaultsInPlayerPrefs()
+	{
+		var game = new Game();
+		string output = game.Run("frames 3", "ui", "shot start.png");
+		Assert.Contains("[GoogleAnalytics] screen _New: Index", output);
+		Assert.Contains("[Billing] noads not purchased", output);
+		Assert.Contains("[AdMob] banner 1 SMART_BANNER at LowerCenter", output);
+		Assert.Contains("[AdMob] interstitial loaded", output);
+		Assert.Contains("[Notifications] all cancelled", output);
+		var prefs = game.Prefs();
+		Assert.Equal("Review", prefs["popup_at_start"]);
+		Assert.Equal("admob", prefs["ad_networks"]);
+		Assert.Equal("no", prefs["noads"]);
+		Assert.Contains("Canvas/GUIContainer/IndexScreen/BlankPageButton", game.UI());
+		Assert.Contains("LoadingTextBackground \"Loading..\"", game.UI());
+		Assert.DoesNotContain("Exception", output);
+		Assert.True(game.Shot("start.png").Is(100, 400, Shot.White));
+	}
+
+	[Fact]
+	public void TextsAndAppNameFollowTheSystemLanguage()
+	{
+		var game = new Game();
+		game.Env["UNITY_LANGUAGE"] = "Dutch";
+		game.Png("Translate/translatesheet_nl/BlankPageButton.png", 2, 2, (x, y) => (1, 2, 3, 255));
+		game.Run(Game.OpenPage.Concat(new[] { "press PopupManager ShowIAPPopup true", "ui" }).ToArray());
+		Assert.Contains("[Notifications] #1 in 86400 s: Prinses kleurboek: Zin om je kleurplaat af te maken?", game.Output);
+		Assert.Contains("PriceText \"Prijs: $1.99\"", game.UI());
+		Assert.Contains("NoAdsText \"Nooit meer advertenties in deze app?\"", game.UI());
+		game.Run("frames 1", "ui");
+		Assert.Contains("BlankPageButton <BlankPageButton>", game.UI());
+		Assert.Contains("LoadingTextBackground \"Laden\"", game.UI());
+	}
+
+	[Fact]
+	public void PerformanceIsMeasuredOnceAndRemembered()
+	{
+		var game = new Game();
+		game.Run("frames 200", "ui");
+		Assert.Equal("SSAA", game.Prefs()["AA_Mode"]);
+		Assert.Contains("IndexScreen/Sun", game.UI());
+		game.Env["UNITY_FPS"] = "15";
+		game.Run("frames 200");
+		Assert.Equal("SSAA", game.Prefs()["AA_Mode"]);
+
+		var slow = new Game();
+		slow.Env["UNITY_FPS"] = "15";
+		slow.Run("frames 200", "ui");
+		Assert.Equal("none", slow.Prefs()["AA_Mode"]);
+		Assert.Equal("0", slow.Prefs()["animationsEnabled"]);
+		Assert.Contains("ColoringbookButton [ disabled]", slow.UI());
+	}
+
+	[Fact]
+	public void LittleMemoryGivesTheSlowDeviceSettingsAtOnce()
+	{
+		var game = new Game();
+		game.Env["UNITY_MEMORY"] = "512";
+		game.Run("frames 2", "ui");
+		Assert.Contains("ColoringbookButton [ disabled]", game.UI());
+		Assert.DoesNotContain("IndexScreen/Boy", game.UI());
+		Assert.False(game.Prefs().ContainsKey("AA_Mode"));
+	}
+
+	[Fact]
+	public void SettingsFromTheWebLandInPlayerPrefsAndTheScene()
+	{
+		var game = new Game();
+		string xml = "<root><configUpdate>24</configUpdate><start_delay>5</start_delay><start_freq>2</start_freq><popup_at_start>none</popup_at_start>"
+			+ "<popup_at_back_to_index>none</popup_at_back_to_index><popup_at_app_close>none</popup_at_app_close><popup_at_interstitial_close>none</popup_at_interstitial_close>"
+			+ "<popup_at_back_from_opened_ad>none</popup_at_back_from_opened_ad><buttons_on_index>moreapps</buttons_on_index>"
+			+ "<specific_app_packagename>com.coloring.planes</specific_app_packagename><ad_networks>chartboost,admob</ad_networks></root>";
+		using (game.Serve(xml)) game.Run("frames 5", "press SpecificAppPopup Show", "ui");
+		var prefs = game.Prefs();
+		Assert.Equal("none", prefs["popup_at_start"]);
+		Assert.Equal("chartboost,admob", prefs["ad_networks"]);
+		Assert.Equal("24", prefs["configUpdate"]);
+		Assert.Contains("[Chartboost] cache interstitial", game.Output);
+		Assert.Contains("PromoButtons/moreapps", game.UI());
+		Assert.DoesNotContain("PromoButtons/review", game.UI());
+		Assert.Contains("SpecificAppPopup/Text \"Our free planes coloring game.\"", game.UI());
+
+		var malformed = new Game();
+		using (malformed.Serve("<root><popup_at_start>none</popup")) malformed.Run("frames 5");
+		Assert.Contains("inisettings: malformed XML", malformed.Output);
+		Assert.Equal("Review", malformed.Prefs()["popup_at_start"]);
+		Assert.False(malformed.Prefs().ContainsKey("lastConfigUpdate"));
+	}
+
+	[Fact]
+	public void BarsDoWhatTheyAreWiredFor()
+	{
+		var game = new Game();
+		game.Run(Game.OpenPage.Concat(new[] { "press ExtendedBar ShowExtendBarStamp true", "press SelectBar DoShowBar stampbar",
+			"press ColorSlider SetValue 0.25,0", "press ToolEraser doPush", "ui", "frames 70", "ui", "press WindowManager ShowPagePicker", "ui" }).ToArray());
+		Assert.Contains("ExtendedBar [Up=True]", game.UI());
+		Assert.Contains("SelectBar [ColorBarUp=False, StampBarUp=True]", game.UI());
+		Assert.Contains("ColorSlider value=0.25", game.UI());
+		Assert.Contains("ToolEraser [up=True]", game.UI());
+		Assert.Contains("ToolFill [up=False]", game.UI());
+		Assert.Contains("ToolFill [up=False disabled]", game.UI(1));
+		Assert.Contains("PagePicker [shown=True]", game.UI(2));
+	}
+}
