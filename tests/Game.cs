@@ -27,6 +27,13 @@ public sealed class Game
 		Png("Stamps/tiara_4.png", 20, 20, (x, y) => (200, 0, 200, 255));
 	}
 
+	/// <summary>The test page under every page name, for the mystery page's random choice.</summary>
+	public void AllPages()
+	{
+		foreach (string page in new[] { "Princess_face_1", "Princess_princess-in-dress_5_UPDATED", "Princess_princess-in-dress_3_UPDATED", "Princess-and-horse_6", "Princess-and-horse_7" })
+			File.Copy(Path.Combine(Resources, "ColoringPages/480/Princess_face_9.bytes"), Path.Combine(Resources, "ColoringPages/480/" + page + ".bytes"));
+	}
+
 	static bool Square(int x, int y, int x0, int x1)
 	{
 		return x >= x0 && x <= x1 && y >= 20 && y <= 130 && (x - x0 < 3 || x1 - x < 3 || y - 20 < 3 || 130 - y < 3);
