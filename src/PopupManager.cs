@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 public class PopupManager : MonoBehaviour {
@@ -15,12 +16,15 @@ public class PopupManager : MonoBehaviour {
 	// an ad took the user out of the app
 	private bool adOpened;
 
-	void Start () {
+	IEnumerator Start () {
 		if (PlayerPrefs.GetInt("firstStartSeconds") == 0) {
 			PlayerPrefs.SetInt("firstStartSeconds", secondsNow());
 		}
 		PlayerPrefs.SetInt("starts", PlayerPrefs.GetInt("starts") + 1);
 		SetSpecificAppPopup();
+		// after AdvertisingManager has started (it waits a frame), so that ShowAds holds
+		yield return null;
+		yield return null;
 		handlePromoPopupMoment(PromoMoment.Start);
 	}
 

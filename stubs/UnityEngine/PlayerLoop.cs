@@ -11,10 +11,10 @@ namespace UnityEngine
 {
 	public static class PlayerLoop
 	{
-		static readonly List<Action> nextFrame = new List<Action>();
+		static readonly List<(int frame, Action action)> later = new List<(int, Action)>();
 
 		/// <summary>For the stand-ins of outside services: runs an answer on the next frame.</summary>
-		internal static void NextFrame(Action action) { nextFrame.Add(action); }
+		internal static void NextFrame(Action action) { later.Add((Time.frameCount + 1, action)); }
 
 		public static void Run(string[] args)
 		{
@@ -91,10 +91,10 @@ namespace UnityEngine
 		/// <summary>One frame: answers due, OnMouseDown, Start, Update, coroutines, then destroys.</summary>
 		internal static void Frame()
 		{
-			Action[] due = nextFrame.ToArray();
-			nextFrame.Clear();
-			foreach (Action a in due)
-				try { a(); } catch (Exception e) { Debug.LogException(e); }
+			var due = later.Where(l => l.frame <= Time.frameCount).ToList();
+			later.RemoveAll(due.Contains);
+			foreach (var l in due)
+				try { l.action(); } catch (Exception e) { Debug.LogException(e); }
 			if (Input.down) SendMouseDown();
 			foreach (MonoBehaviour mb in Scene.Running())
 				if (!mb.started) { mb.started = true; Scene.Call(mb, "Start"); }
