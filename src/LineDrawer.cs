@@ -32,8 +32,8 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 	public int SortingLayer {get; set;}
 
 	public void AppStart(){
-		lineMaterial = Resources.Load("LineMaterialsSolid/Thinline") as Material;
-		lineCap = Resources.Load("LinecapTextures/ThinLine") as Texture2D;
+		lineMaterial = Resources.Load("LineMaterialsSolid/Thickline") as Material;
+		lineCap = Resources.Load("LinecapTextures/ThickLine") as Texture2D;
 
 		VectorLine.SetEndCap("RoundedEnd_Line", EndCap.Mirror, lineMaterial, lineCap);
 
