@@ -22,7 +22,7 @@ public static class GoogleMobileAd
 	public static event Action OnInterstitialLoaded, OnInterstitialClosed, OnInterstitialLeftApplication;
 
 	public static void Init() { Debug.Log("[AdMob] started"); }
-	public static void AddTestDevice(string id) { }
+	public static void AddTestDevice(string id) { Debug.Log("[AdMob] test device " + id); }
 	public static void TagForChildDirectedTreatment(bool tag) { Debug.Log("[AdMob] child directed " + tag); }
 
 	public static void LoadInterstitialAd()

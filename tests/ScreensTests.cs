@@ -46,7 +46,10 @@ public class ScreensTests
 		Assert.DoesNotContain("SpecificAppPopup", game.UI());
 
 		var quiet = new Game();
-		quiet.Run("frames 3", "key escape", "frames 5");
+		quiet.Run("frames 3", "press WindowManager ShowGallery", "key escape", "ui", "press WindowManager OpenClearPage", "drag 60 250 300 250", "key escape", "frames 2", "ui", "key escape", "frames 5");
+		Assert.Contains("IndexScreen", quiet.UI(0));
+		Assert.Contains("IndexScreen", quiet.UI(1));
+		Assert.Single(Directory.GetFiles(Path.Combine(quiet.Data, "clear"), "*_total.png"));
 		Assert.Contains("[Application] quit", quiet.Output);
 	}
 
@@ -130,6 +133,8 @@ public class ScreensTests
 		Assert.Contains("SelectBar/StampBar/Content/Stamp0 <tiara_4>", game.UI(0));
 		Assert.Contains("ToolStamp [up=True] on", game.UI(0));
 		Assert.Contains("ToolLine/BackgroundOnWhite", game.UI(1));
+		Assert.Contains("ToolFill/Color\n", game.UI(1));
+		Assert.Contains("ToolFill/Color #FFE61A", game.UI(2));
 		Assert.DoesNotContain("ToolLine/Background\n", game.UI(1));
 		Assert.Matches(@"ToolFill \[up=True\] on", game.UI(2));
 		Assert.Contains("ToolLine/Background\n", game.UI(2));

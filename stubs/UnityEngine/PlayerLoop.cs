@@ -160,7 +160,7 @@ namespace UnityEngine
 			Console.WriteLine("shot " + file);
 		}
 
-		/// <summary>Each active object under a root Canvas: path, Text, Animator bools, slider, toggle, sprite.</summary>
+		/// <summary>Each active object under a root Canvas: path, Text, Animator bools, slider, toggle, image sprite and colour.</summary>
 		static void PrintUI()
 		{
 			foreach (GameObject root in Scene.all.Where(g => g.activeInHierarchy && g.GetComponent<Canvas>() != null && g.transform.parent == null).ToArray())
@@ -180,6 +180,7 @@ namespace UnityEngine
 			if (toggle != null) line += toggle.isOn ? " on" : " off";
 			UI.Image image = go.GetComponent<UI.Image>();
 			if (image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name)) line += " <" + image.sprite.name + ">";
+			if (image != null && image.color != Color.white) { Color32 c = image.color; line += " #" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2"); }
 			Console.WriteLine(line);
 			foreach (Transform child in go.transform.children.ToArray())
 				if (child.gameObject.activeSelf) PrintUI(child.gameObject, path + "/" + child.name);
