@@ -96,13 +96,23 @@ public sealed class Game
 	/// <summary>Settings that show every promo at once, as if they came from the web.</summary>
 	public void PromoSettings(string popup, params (string key, object value)[] more)
 	{
-		SetPrefs(("lastConfigUpdate", 1f), ("configUpdate", 0), ("start_delay", 1), ("start_freq", 1), ("popup_at_start", popup),
+		SetPrefs(Promo(popup).Append(("lastConfigUpdate", 1f)).ToArray());
+		SetPrefs(more);
+	}
+
+	public static (string key, object value)[] Promo(string popup)
+	{
+		return new (string, object)[] { ("configUpdate", 0), ("start_delay", 1), ("start_freq", 1), ("popup_at_start", popup),
 			("popup_at_back_to_index", popup), ("popup_at_app_close", popup), ("popup_at_interstitial_close", popup),
 			("popup_at_back_from_opened_ad", popup), ("min_seconds_before_first_promoscreen", 0), ("min_seconds_between_promoscreens", 0),
 			("buttons_on_index", "review,iap,moreapps,facebook"), ("specific_app_packagename", "com.coloring.horse"),
 			("schedule_push_notifications", 1), ("min_memory_for_review", 900), ("min_screenheight_for_review", 600),
-			("ad_networks", "admob"), ("use_superawesome_banner", 0));
-		SetPrefs(more);
+			("ad_networks", "admob"), ("use_superawesome_banner", 0) };
+	}
+
+	public static string Xml((string key, object value)[] settings)
+	{
+		return "<root>" + string.Concat(settings.Select(s => "<" + s.key + ">" + s.value + "</" + s.key + ">")) + "</root>";
 	}
 
 	/// <summary>The lines that the n-th `ui` printed.</summary>

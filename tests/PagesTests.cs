@@ -118,17 +118,17 @@ public class PagesTests
 	public void BinaryStampFilesOpenTheirStampsAndOtherTypesNone()
 	{
 		var game = new Game();
-		game.Run(OnPage(Tap(Game.Left), "press SaveLoad SaveTotalDrawing"));
+		game.Run(OnPage(Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 100 220", "press SaveLoad SaveTotalDrawing"));
 		string name = Saved(game).Single(), file = Path.Combine(game.Data, name);
-		File.Delete(file + ".xml");
 		using (var stream = File.Create(file + ".csl"))
-			new BinaryFormatter().Serialize(stream, new List<StampSaveObject> { new StampSaveObject(180, 220, 400, 400, "tiara_4", 3) });
+			new BinaryFormatter().Serialize(stream, new List<StampSaveObject> { new StampSaveObject(260, 220, 400, 400, "tiara_4", 3) });
 		string[] open = { "frames 3", "press WindowManager ShowGallery", "press " + name + " Click", "press WindowManager OpenActiveThumbnail", "frames 3", "shot open.png", "ui" };
 		game.Run(open);
-		Assert.True(game.Shot("open.png").Is(180, 220, Shot.Stamp));
-
-		File.WriteAllText(file + ".xml", "");
+		Assert.True(game.Shot("open.png").Is(100, 220, Shot.Stamp) && !game.Shot("open.png").Is(260, 220, Shot.Stamp));
 		File.Delete(file + ".xml");
+		game.Run(open);
+		Assert.True(game.Shot("open.png").Is(260, 220, Shot.Stamp) && !game.Shot("open.png").Is(100, 220, Shot.Stamp));
+
 		using (var stream = File.Create(file + ".csl"))
 			new BinaryFormatter().Serialize(stream, new List<string> { "tiara_4" });
 		game.Run(open);

@@ -31,8 +31,8 @@ public class ScreensTests
 	public void ThePromoOfEachMomentShows()
 	{
 		var game = new Game();
-		game.PromoSettings("SpecificApp");
-		game.Run(OnPage("ui", "press PopupManager CloseAllPopups", "press WindowManager CanvasToIndex", "frames 3", "press PopupManager CloseAllPopups",
+		using (game.Serve(Game.Xml(Game.Promo("SpecificApp"))))
+			game.Run(OnPage("ui", "press PopupManager CloseAllPopups", "press WindowManager CanvasToIndex", "frames 3", "press PopupManager CloseAllPopups",
 			"press PopupManager InterstitialOpened", "focus false", "focus true", "ui", "key escape", "ui", "key escape", "ui", "key escape", "quit"));
 		Assert.Contains("SpecificAppPopup/Text \"Our free horses coloring game.\"", game.UI(0));
 		foreach (string moment in new[] { "Start", "InterstitialClose", "BackToIndex", "BackFromOpenedAd", "AppClose" })

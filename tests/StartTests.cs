@@ -72,11 +72,9 @@ public class StartTests
 	public void SettingsFromTheWebLandInPlayerPrefsAndTheScene()
 	{
 		var game = new Game();
-		string xml = "<root><configUpdate>24</configUpdate><start_delay>5</start_delay><start_freq>2</start_freq><popup_at_start>none</popup_at_start>"
-			+ "<popup_at_back_to_index>none</popup_at_back_to_index><popup_at_app_close>none</popup_at_app_close><popup_at_interstitial_close>none</popup_at_interstitial_close>"
-			+ "<popup_at_back_from_opened_ad>none</popup_at_back_from_opened_ad><buttons_on_index>moreapps</buttons_on_index>"
-			+ "<specific_app_packagename>com.coloring.planes</specific_app_packagename><ad_networks>chartboost,admob</ad_networks></root>";
-		using (game.Serve(xml)) game.Run("frames 5", "press SpecificAppPopup Show", "ui");
+		var settings = Game.Promo("none").Where(s => s.key != "buttons_on_index" && s.key != "specific_app_packagename" && s.key != "ad_networks" && s.key != "configUpdate")
+			.Concat(new (string, object)[] { ("configUpdate", 24), ("buttons_on_index", "moreapps"), ("specific_app_packagename", "com.coloring.planes"), ("ad_networks", "chartboost,admob") });
+		using (game.Serve(Game.Xml(settings.ToArray()))) game.Run("frames 5", "press SpecificAppPopup Show", "ui");
 		var prefs = game.Prefs();
 		Assert.Equal("none", prefs["popup_at_start"]);
 		Assert.Equal("chartboost,admob", prefs["ad_networks"]);

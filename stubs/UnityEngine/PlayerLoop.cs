@@ -62,6 +62,7 @@ namespace UnityEngine
 							Input.touchList = new[] {
 								new Touch { fingerId = 0, position = new Vector2(v[0] + (v[4] - v[0]) * t, v[1] + (v[5] - v[1]) * t), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved },
 								new Touch { fingerId = 1, position = new Vector2(v[2] + (v[6] - v[2]) * t, v[3] + (v[7] - v[3]) * t), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+							Input.mouse = Input.touchList[0].position;
 							Frame();
 						}
 						Input.touchList = new Touch[0];
