@@ -3,15 +3,12 @@ using Xunit;
 // Fill, lines, eraser, stamps, colour, zoom, undo and clear on the test page of two squares.
 public class DrawingTests
 {
-	static string[] OnPage(params string[] commands) { return Game.OpenPage.Concat(commands).ToArray(); }
-	static string Tap((int x, int y) p) { return "tap " + p.x + " " + p.y; }
-
 	[Fact]
 	public void FillFillsOneRegionRecoloursAndUndoes()
 	{
 		var game = new Game();
-		game.Run(OnPage(Tap(Game.Left), "shot 1.png", "press DrawerMain ChangeCurColor Color3", Tap(Game.Left), "shot 2.png",
-			"press DrawerMain UndoLastDraw", "shot 3.png", "press DrawerMain UndoLastDraw", "shot 4.png", Tap(Game.Line), "shot 5.png"));
+		game.Run(Game.OnPage(Game.Tap(Game.Left), "shot 1.png", "press DrawerMain ChangeCurColor Color3", Game.Tap(Game.Left), "shot 2.png",
+			"press DrawerMain UndoLastDraw", "shot 3.png", "press DrawerMain UndoLastDraw", "shot 4.png", Game.Tap(Game.Line), "shot 5.png"));
 		Shot first = game.Shot("1.png"), recoloured = game.Shot("2.png"), undone = game.Shot("3.png"), empty = game.Shot("4.png"), line = game.Shot("5.png");
 		Assert.True(first.Is(Game.Left.x, Game.Left.y, Shot.Red));
 		Assert.True(first.Is(Game.Right.x, Game.Right.y, Shot.White));
@@ -28,7 +25,7 @@ public class DrawingTests
 	public void LinesDotsAndTheEraser()
 	{
 		var game = new Game();
-		game.Run(OnPage("press ToolLine set_isOn true", "press DrawerMain ChangeCurColor Color5", "drag 60 250 300 250", "tap 180 200", "shot line.png",
+		game.Run(Game.OnPage("press ToolLine set_isOn true", "press DrawerMain ChangeCurColor Color5", "drag 60 250 300 250", "tap 180 200", "shot line.png",
 			"press DrawerMain UndoLastDraw", "shot undone.png", "press ToolEraser set_isOn true", "drag 60 250 300 250", "shot erased.png"));
 		var blue = (26, 77, 230);
 		Shot line = game.Shot("line.png"), undone = game.Shot("undone.png"), erased = game.Shot("erased.png");
@@ -43,7 +40,7 @@ public class DrawingTests
 	public void StampsArePlacedMovedDeletedInTheWastebasketAndUndone()
 	{
 		var game = new Game();
-		game.Run(OnPage("press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 180 220", "shot placed.png",
+		game.Run(Game.OnPage("press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 180 220", "shot placed.png",
 			"down 180 220", "frames 8", "move 200 230", "move 250 240", "ui", "up 250 240", "shot moved.png", "ui",
 			"press DrawerMain UndoLastDraw", "shot back.png",
 			"down 180 220", "frames 8", "move 180 150", "move 180 60", "up 180 60", "shot deleted.png",
@@ -64,7 +61,7 @@ public class DrawingTests
 	public void PinchZoomsWithinItsRangeAndClearResetsIt()
 	{
 		var game = new Game();
-		game.Run(OnPage(Tap(Game.Left), "shot before.png", "pinch 150 380 210 380 60 380 300 380", "shot zoomed.png",
+		game.Run(Game.OnPage(Game.Tap(Game.Left), "shot before.png", "pinch 150 380 210 380 60 380 300 380", "shot zoomed.png",
 			"pinch 20 380 340 380 178 380 182 380", "shot out.png", "pinch 170 380 190 380 10 380 350 380 4", "shot max.png",
 			"press DrawerMain ClearCanvas", "shot cleared.png"));
 		int before = game.Shot("before.png").Count(Shot.Red);
@@ -82,7 +79,7 @@ public class DrawingTests
 	public void AskClearOpensThePopupWhoseYesClearsTheCanvas()
 	{
 		var game = new Game();
-		game.Run(OnPage("press DrawerMain askClear", "ui", Tap(Game.Left), "press DrawerMain askClear", "ui", "press PopupManager ClearPopupYes", "ui", "shot clear.png"));
+		game.Run(Game.OnPage("press DrawerMain askClear", "ui", Game.Tap(Game.Left), "press DrawerMain askClear", "ui", "press PopupManager ClearPopupYes", "ui", "shot clear.png"));
 		Assert.DoesNotContain("ClearPopup", game.UI(0));
 		Assert.Contains("PopupContainer/ClearPopup", game.UI(1));
 		Assert.DoesNotContain("ClearPopup", game.UI(2));

@@ -73,8 +73,13 @@ public sealed class Game
 		return Output;
 	}
 
-	/// <summary>Opens the test page with the fill tool on and a colour chosen.</summary>
-	public static readonly string[] OpenPage = { "frames 3", "press Princess_face_9 Click", "frames 3" };
+	/// <summary>Opens the test page (fill tool on, first colour chosen), then the commands.</summary>
+	public static string[] OnPage(params string[] commands)
+	{
+		return new[] { "frames 3", "press Princess_face_9 Click", "frames 3" }.Concat(commands).ToArray();
+	}
+
+	public static string Tap((int x, int y) p) { return "tap " + p.x + " " + p.y; }
 
 	public Dictionary<string, string> Prefs()
 	{

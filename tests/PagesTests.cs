@@ -5,9 +5,6 @@ using Xunit;
 // Pages, saving and the gallery.
 public class PagesTests
 {
-	static string[] OnPage(params string[] commands) { return Game.OpenPage.Concat(commands).ToArray(); }
-	static string Tap((int x, int y) p) { return "tap " + p.x + " " + p.y; }
-
 	static string[] Saved(Game game, string folder = "")
 	{
 		return Directory.GetFiles(Path.Combine(game.Data, folder), "*_total.png").Select(f => Path.GetFileName(f).Replace("_total.png", "")).ToArray();
@@ -17,7 +14,7 @@ public class PagesTests
 	public void APageOpensScaledAndCentredWithTheFillTool()
 	{
 		var game = new Game();
-		game.Run(OnPage("shot page.png", "ui"));
+		game.Run(Game.OnPage("shot page.png", "ui"));
 		Shot page = game.Shot("page.png");
 		Assert.True(page.Is(Game.Line.x, Game.Line.y, Shot.Black) && page.Is(Game.Left.x, Game.Left.y, Shot.White));
 		Assert.True(page.Is(324, 386, Shot.Black) && page.Is(180, 386, Shot.White) && page.Is(180, 290, Shot.White));
@@ -30,7 +27,7 @@ public class PagesTests
 	{
 		var game = new Game();
 		game.Env["UNITY_SCREEN"] = "720x1280";
-		game.Run(OnPage("shot page.png"));
+		game.Run(Game.OnPage("shot page.png"));
 		Shot page = game.Shot("page.png");
 		Assert.True(page.Is(72, 773, Shot.Black) && page.Is(324, 773, Shot.White));
 	}
@@ -50,7 +47,7 @@ public class PagesTests
 	{
 		var game = new Game();
 		game.AllPages();
-		game.Run("frames 3", "press WindowManager OpenMysteryPage", "frames 3", "shot hidden.png", Tap(Game.Left), "shot filled.png");
+		game.Run("frames 3", "press WindowManager OpenMysteryPage", "frames 3", "shot hidden.png", Game.Tap(Game.Left), "shot filled.png");
 		Shot hidden = game.Shot("hidden.png"), filled = game.Shot("filled.png");
 		Assert.Equal(0, hidden.Count(Shot.Black));
 		Assert.True(filled.Is(Game.Left.x, Game.Left.y, Shot.Red) && filled.Is(Game.Line.x, Game.Line.y, Shot.White) && filled.Is(Game.Right.x, Game.Right.y, Shot.White));
@@ -61,8 +58,8 @@ public class PagesTests
 	public void SaveWritesFourFilesUnderATimestampedNameThenWritesOverThem()
 	{
 		var game = new Game();
-		game.Run(OnPage(Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 180 220",
-			"press SaveLoad SaveTotalDrawing", "press ToolFill set_isOn true", Tap(Game.Right), "press SaveLoad SaveTotalDrawing"));
+		game.Run(Game.OnPage(Game.Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 180 220",
+			"press SaveLoad SaveTotalDrawing", "press ToolFill set_isOn true", Game.Tap(Game.Right), "press SaveLoad SaveTotalDrawing"));
 		string name = Assert.Single(Saved(game));
 		Assert.Matches(new Regex(@"^Princess_face_9\d\d_\d\d_\d\d_\d\d_\d\d_\d\d$"), name);
 		Assert.Contains("<spriteName>tiara_4</spriteName>", File.ReadAllText(Path.Combine(game.Data, name + ".xml")));
@@ -81,9 +78,9 @@ public class PagesTests
 	public void PausingWithAChangedDrawingSavesIt()
 	{
 		var game = new Game();
-		game.Run(OnPage("pause"));
+		game.Run(Game.OnPage("pause"));
 		Assert.Empty(Saved(game));
-		game.Run(OnPage(Tap(Game.Left), "pause"));
+		game.Run(Game.OnPage(Game.Tap(Game.Left), "pause"));
 		Assert.Single(Saved(game));
 	}
 
@@ -92,9 +89,9 @@ public class PagesTests
 	{
 		var game = new Game();
 		game.AllPages();
-		game.Run(OnPage(Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 180 220",
+		game.Run(Game.OnPage(Game.Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 180 220",
 			"press WindowManager CanvasToIndex", "frames 30", "press WindowManager OpenClearPage", "frames 2", "drag 60 250 300 250",
-			"press WindowManager CanvasToIndex", "frames 30", "press WindowManager OpenMysteryPage", "frames 3", Tap(Game.Left), "press WindowManager CanvasToIndex", "frames 3"));
+			"press WindowManager CanvasToIndex", "frames 30", "press WindowManager OpenMysteryPage", "frames 3", Game.Tap(Game.Left), "press WindowManager CanvasToIndex", "frames 3"));
 		string page = Saved(game).Single(), blank = "clear/" + Saved(game, "clear").Single(), mystery = "mystery/" + Saved(game, "mystery").Single();
 		Assert.Matches(new Regex(@"^mystery/Princess[\w-]+_\d\d_\d\d_\d\d_\d\d_\d\d_\d\d$"), mystery);
 		File.SetLastWriteTime(Path.Combine(game.Data, mystery + "_total.png"), DateTime.Now.AddMinutes(-1));
@@ -118,7 +115,7 @@ public class PagesTests
 	public void BinaryStampFilesOpenTheirStampsAndOtherTypesNone()
 	{
 		var game = new Game();
-		game.Run(OnPage(Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 100 220", "press SaveLoad SaveTotalDrawing"));
+		game.Run(Game.OnPage(Game.Tap(Game.Left), "press ToolStamp set_isOn true", "press stampDrawerObject SelectStamp Stamp0", "tap 100 220", "press SaveLoad SaveTotalDrawing"));
 		string name = Saved(game).Single(), file = Path.Combine(game.Data, name);
 		using (var stream = File.Create(file + ".csl"))
 			new BinaryFormatter().Serialize(stream, new List<StampSaveObject> { new StampSaveObject(260, 220, 400, 400, "tiara_4", 3) });

@@ -3,14 +3,13 @@ using Xunit;
 // Screens, popups and promos: WindowManager, PopupManager, PopupScreen.
 public class ScreensTests
 {
-	static string[] OnPage(params string[] commands) { return Game.OpenPage.Concat(commands).ToArray(); }
 	static int SecondsNow() { return (int)(DateTime.Now - new DateTime(2015, 1, 1)).TotalSeconds; }
 
 	[Fact]
 	public void BackToTheIndexSavesShowsTheInterstitialAndTheIndex()
 	{
 		var game = new Game();
-		game.Run(OnPage("tap 100 386", "press WindowManager CanvasToIndex", "ui", "frames 3", "ui"));
+		game.Run(Game.OnPage("tap 100 386", "press WindowManager CanvasToIndex", "ui", "frames 3", "ui"));
 		Assert.Single(Directory.GetFiles(game.Data, "*_total.png"));
 		int ui = game.Output.IndexOf("> ui");
 		Assert.InRange(game.Output.IndexOf("[AdMob] interstitial shown"), 0, ui);
@@ -21,7 +20,7 @@ public class ScreensTests
 
 		var noAds = new Game();
 		noAds.SetPrefs(("noads", "yes"));
-		noAds.Run(OnPage("tap 100 386", "press WindowManager CanvasToIndex", "ui"));
+		noAds.Run(Game.OnPage("tap 100 386", "press WindowManager CanvasToIndex", "ui"));
 		Assert.DoesNotContain("[AdMob]", noAds.Output);
 		Assert.Contains("Canvas/GUIContainer/IndexScreen", noAds.UI());
 		Assert.Single(Directory.GetFiles(noAds.Data, "*_total.png"));
@@ -32,7 +31,7 @@ public class ScreensTests
 	{
 		var game = new Game();
 		using (game.Serve(Game.Xml(Game.Promo("SpecificApp"))))
-			game.Run(OnPage("ui", "press PopupManager CloseAllPopups", "press WindowManager CanvasToIndex", "frames 3", "press PopupManager CloseAllPopups",
+			game.Run(Game.OnPage("ui", "press PopupManager CloseAllPopups", "press WindowManager CanvasToIndex", "frames 3", "press PopupManager CloseAllPopups",
 			"press PopupManager InterstitialOpened", "focus false", "focus true", "ui", "key escape", "ui", "key escape", "ui", "key escape", "quit"));
 		Assert.Contains("SpecificAppPopup/Text \"Our free horses coloring game.\"", game.UI(0));
 		foreach (string moment in new[] { "Start", "InterstitialClose", "BackToIndex", "BackFromOpenedAd", "AppClose" })
@@ -125,7 +124,7 @@ public class ScreensTests
 	public void ToolButtonsSwitchToolsBarsAndBackgrounds()
 	{
 		var game = new Game();
-		game.Run(OnPage("press ToolStamp set_isOn true", "ui", "press DrawerMain ChangeCurColor Color11", "ui",
+		game.Run(Game.OnPage("press ToolStamp set_isOn true", "ui", "press DrawerMain ChangeCurColor Color11", "ui",
 			"press ToolEraser set_isOn true", "press DrawerMain ChangeCurColor Color2", "ui",
 			"press ToolLine set_isOn true", "press ToolEraser set_isOn true", "press DrawerMain ChangeCurColor Color2", "ui"));
 		Assert.Contains("ExtendedBar [Up=True]", game.UI(0));

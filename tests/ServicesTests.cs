@@ -3,8 +3,6 @@ using Xunit;
 // The outside services: ads, billing, sharing, reminders and analytics, through their stand-ins.
 public class ServicesTests
 {
-	static string[] OnPage(params string[] commands) { return Game.OpenPage.Concat(commands).ToArray(); }
-
 	[Fact]
 	public void InterstitialsTryTheNetworksInOrderThenAdmob()
 	{
@@ -12,7 +10,7 @@ public class ServicesTests
 		{
 			var game = new Game();
 			game.PromoSettings("none", ("ad_networks", networks));
-			game.Run(OnPage("press WindowManager CanvasToIndex", "frames 2", "ui"));
+			game.Run(Game.OnPage("press WindowManager CanvasToIndex", "frames 2", "ui"));
 			string first = networks.Split(',')[0];
 			Assert.Contains("event Advertising: Try Interstitial admob", game.Output);
 			Assert.Contains("event Advertising: Interstitial succes admob", game.Output);
@@ -72,7 +70,7 @@ public class ServicesTests
 		{
 			var game = new Game();
 			if (key == "noads") game.SetPrefs((key, value)); else game.Env[key] = value;
-			game.Run(OnPage("ui"));
+			game.Run(Game.OnPage("ui"));
 			Assert.DoesNotContain("[AdMob]", game.Output);
 			Assert.DoesNotContain("[Billing]", game.Output);
 			Assert.DoesNotContain("NoAdsButton", game.UI());
@@ -85,7 +83,7 @@ public class ServicesTests
 	{
 		var game = new Game();
 		game.Env["UNITY_PACKAGES"] = "com.facebook.katana,com.whatsapp";
-		game.Run(OnPage("tap 100 386", "press SaveLoad ShareOnNextFrame all", "frames 1", "press SaveLoad ShareOnNextFrame face", "press SaveLoad ShareOnNextFrame mail",
+		game.Run(Game.OnPage("tap 100 386", "press SaveLoad ShareOnNextFrame all", "frames 1", "press SaveLoad ShareOnNextFrame face", "press SaveLoad ShareOnNextFrame mail",
 			"press SaveLoad ShareOnNextFrame twit", "press SaveLoad ShareOnNextFrame whatsapp", "press SaveLoad ShareOniOS", "press WindowManager CanvasToIndex", "frames 2"));
 		string outbox = Path.Combine(game.Data, "outbox");
 		Shot all = new Shot(Path.Combine(outbox, "share_1_all.png"));
@@ -95,7 +93,7 @@ public class ServicesTests
 		foreach (string target in new[] { "2_facebook", "3_mail", "4_twitter", "5_com.whatsapp" })
 			Assert.True(File.Exists(Path.Combine(outbox, "share_" + target + ".png")));
 		Assert.EndsWith("A painting for you..", File.ReadAllText(Path.Combine(outbox, "share_6_all.txt")));
-		Assert.Contains("ShareBar/WhatsappButton", game.Run(OnPage("ui")));
+		Assert.Contains("ShareBar/WhatsappButton", game.Run(Game.OnPage("ui")));
 
 		string saved = Path.GetFileName(Directory.GetFiles(game.Data, "*_total.png").Single()).Replace("_total.png", "");
 		game.Run("frames 3", "press WindowManager ShowGallery", "press " + saved + " Click", "ui", "press SocialManager ShareImageFromGallery all", "press SocialManager ShareAppOnFacebook");
@@ -113,7 +111,7 @@ public class ServicesTests
 	public void RemindersAreScheduledOnceARunOnAndroidAndCancelledAtTheNextStart()
 	{
 		var game = new Game();
-		game.Run(OnPage("press WindowManager CanvasToIndex", "frames 2", "press WindowManager OpenClearPage", "frames 2"));
+		game.Run(Game.OnPage("press WindowManager CanvasToIndex", "frames 2", "press WindowManager OpenClearPage", "frames 2"));
 		Assert.Contains("[Notifications] #1 in 86400 s: Princess Coloring Game: Do you want to finish your drawing?", game.Output);
 		Assert.Contains("[Notifications] #2 in 604800 s", game.Output);
 		Assert.DoesNotContain("#3", game.Output);
@@ -121,7 +119,7 @@ public class ServicesTests
 
 		var iPhone = new Game();
 		iPhone.Env["UNITY_PLATFORM"] = "IPhonePlayer";
-		Assert.DoesNotContain("[Notifications]", iPhone.Run(OnPage()));
+		Assert.DoesNotContain("[Notifications]", iPhone.Run(Game.OnPage()));
 	}
 
 	[Fact]

@@ -29,7 +29,7 @@ public class StartTests
 		var game = new Game();
 		game.Env["UNITY_LANGUAGE"] = "Dutch";
 		game.Png("Translate/translatesheet_nl/BlankPageButton.png", 2, 2, (x, y) => (1, 2, 3, 255));
-		game.Run(Game.OpenPage.Concat(new[] { "press PopupManager ShowIAPPopup true", "ui" }).ToArray());
+		game.Run(Game.OnPage("press PopupManager ShowIAPPopup true", "ui"));
 		Assert.Contains("[Notifications] #1 in 86400 s: Prinses kleurboek: Zin om je kleurplaat af te maken?", game.Output);
 		Assert.Contains("PriceText \"Prijs: $1.99\"", game.UI());
 		Assert.Contains("NoAdsText \"Nooit meer advertenties in deze app?\"", game.UI());
@@ -95,8 +95,8 @@ public class StartTests
 	public void BarsDoWhatTheyAreWiredFor()
 	{
 		var game = new Game();
-		game.Run(Game.OpenPage.Concat(new[] { "press ExtendedBar ShowExtendBarStamp true", "press SelectBar DoShowBar stampbar",
-			"press ColorSlider SetValue 0.25,0", "press ToolEraser doPush", "ui", "frames 70", "ui", "press WindowManager ShowPagePicker", "ui" }).ToArray());
+		game.Run(Game.OnPage("press ExtendedBar ShowExtendBarStamp true", "press SelectBar DoShowBar stampbar",
+			"press ColorSlider SetValue 0.25,0", "press ToolEraser doPush", "ui", "frames 70", "ui", "press WindowManager ShowPagePicker", "ui"));
 		Assert.Contains("ExtendedBar [Up=True]", game.UI());
 		Assert.Contains("SelectBar [ColorBarUp=False, StampBarUp=True]", game.UI());
 		Assert.Contains("ColorSlider value=0.25", game.UI());

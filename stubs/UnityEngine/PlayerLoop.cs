@@ -125,7 +125,7 @@ namespace UnityEngine
 		/// <summary>What a button wired to OBJECT.METHOD does; the object may be inactive.</summary>
 		static void Press(string objectName, string method, string arg)
 		{
-			GameObject target = GameObject.Find(objectName) ?? Scene.all.FirstOrDefault(g => g.name == objectName);
+			GameObject target = FindAny(objectName);
 			if (target == null) { Console.WriteLine("press: no object " + objectName); return; }
 			foreach (Component c in target.components.ToArray())
 			{
@@ -140,6 +140,9 @@ namespace UnityEngine
 			Console.WriteLine("press: no method " + method + " on " + objectName);
 		}
 
+		/// <summary>An active object of that name first, else an inactive one.</summary>
+		static GameObject FindAny(string name) { return GameObject.Find(name) ?? Scene.all.FirstOrDefault(g => g.name == name); }
+
 		static object Convert(string arg, Type type)
 		{
 			if (type == typeof(string)) return arg;
@@ -149,7 +152,7 @@ namespace UnityEngine
 			if (type == typeof(float)) return F(arg);
 			if (type.IsEnum) return Enum.Parse(type, arg);
 			if (type == typeof(Vector2)) { string[] xy = arg.Split(','); return new Vector2(F(xy[0]), F(xy[1])); }
-			GameObject go = GameObject.Find(arg) ?? Scene.all.FirstOrDefault(g => g.name == arg);
+			GameObject go = FindAny(arg);
 			return type == typeof(GameObject) ? go : go?.GetComponent(type);
 		}
 
