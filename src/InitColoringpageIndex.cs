@@ -51,8 +51,9 @@ public class InitColoringpageIndex : MonoBehaviour {
 		Texture2D texture = Singleton<SaveLoad>.Instance.GetTextureFromDisk(thumbnailFile);
 		GameObject image = new GameObject("ClearColoringpageImage");
 		image.AddComponent<RectTransform>();
-		image.AddComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-		image.GetComponent<Image>().sprite.name = thumbnailFile;
+		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		sprite.name = thumbnailFile;
+		image.AddComponent<Image>().sprite = sprite;
 		image.transform.SetParent(thumbObject.transform, false);
 
 		SavedDrawingThumbnails[name] = thumbObject;
