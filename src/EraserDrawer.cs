@@ -211,7 +211,7 @@ public class EraserDrawer : MonoBehaviour, IDrawer {
 	public void DrawEnd(){		
 		if(!eraseLine && Time.realtimeSinceStartup - timeStartTouch < timeTresholdClickOrDrag){
 			DrawerMain.instance.DragTarget.SetActive(false);
-			DrawerMain.instance.addToUndoStack(new UndoStackObject(DrawerMain.instance.DragTarget, UndoAction.removestamp, pointStartTouch));
+			DrawerMain.instance.addToUndoStack(new UndoStackObject(DrawerMain.instance.DragTarget, UndoAction.removestamp, DrawerMain.instance.DragTarget.transform.localPosition));
 		}else{
 			
 			if(!startLineDrawn) DrawStartLine();

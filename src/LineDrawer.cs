@@ -40,7 +40,9 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 		InitObject();
 	}
 
-	public void ActivateDrawer(){}
+	public void ActivateDrawer(){
+		curColor = DrawerMain.instance.CurColor;
+	}
 
 	private void InitObject(){
 		pointCounter = 0;

@@ -1,9 +1,19 @@
 // Stand-ins for the ad plug-ins: GoogleMobileAd (AdMob), SuperAwesome, ChartboostSDK and AdColony.
-// Plain: AdMob loads and shows an interstitial, each answer coming on the next frame; SuperAwesome,
-// Chartboost and AdColony never have an ad. Each prints a [name] line for what it does.
+// Plain: each network has an ad, its answers coming on the next frame, except the networks that
+// UNITY_NO_FILL names (comma-separated: admob, superawesome, chartboost, adcolony), which have none.
+// Each prints a [name] line for what it does.
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
+
+static class NoFill
+{
+	internal static bool For(string network)
+	{
+		return (Environment.GetEnvironmentVariable("UNITY_NO_FILL") ?? "").Split(',').Any(n => n.Trim() == network);
+	}
+}
 
 public enum GADBannerSize { BANNER, SMART_BANNER, MEDIUM_RECTANGLE, LEADERBOARD }
 
@@ -27,8 +37,8 @@ public static class GoogleMobileAd
 
 	public static void LoadInterstitialAd()
 	{
-		Debug.Log("[AdMob] interstitial requested");
-		PlayerLoop.NextFrame(() => { Debug.Log("[AdMob] interstitial loaded"); OnInterstitialLoaded?.Invoke(); });
+		Debug.Log("[AdMob] interstitial requested" + (NoFill.For("admob") ? ": no ad" : ""));
+		if (!NoFill.For("admob")) PlayerLoop.NextFrame(() => { Debug.Log("[AdMob] interstitial loaded"); OnInterstitialLoaded?.Invoke(); });
 	}
 
 	public static void ShowInterstitialAd()
@@ -58,8 +68,9 @@ namespace SuperAwesome
 		{
 			PlayerLoop.NextFrame(() => {
 				if (!gameObject.activeInHierarchy) return;
-				Debug.Log("[SuperAwesome] banner " + placementID + ": no ad");
-				OnBannerError?.Invoke();
+				Debug.Log("[SuperAwesome] banner " + placementID + (NoFill.For("superawesome") ? ": no ad" : " loaded"));
+				if (NoFill.For("superawesome")) OnBannerError?.Invoke();
+				else OnBannerWasLoaded?.Invoke();
 			});
 		}
 
@@ -70,16 +81,30 @@ namespace SuperAwesome
 	{
 		public string placementID;
 		public bool isReady, display;
+		bool open;
 		public event Action OnInterstitialWasLoaded, OnInterstitialWasOpened, OnInterstitialWasClicked, OnInterstitialWasClosed, OnInterstitialError;
 
-		void OnEnable()
+		void OnEnable() { StartCoroutine(Load()); }
+
+		// answers after a frame, once the listeners have started
+		IEnumerator Load()
 		{
-			PlayerLoop.NextFrame(() => { Debug.Log("[SuperAwesome] interstitial " + placementID + ": no ad"); OnInterstitialError?.Invoke(); });
+			yield return null;
+			Debug.Log("[SuperAwesome] interstitial " + placementID + (NoFill.For("superawesome") ? ": no ad" : " loaded"));
+			if (NoFill.For("superawesome")) OnInterstitialError?.Invoke();
+			else OnInterstitialWasLoaded?.Invoke();
 		}
 
-		public void Show() { Debug.Log("[SuperAwesome] interstitial " + placementID + " shown"); OnInterstitialWasOpened?.Invoke(); }
+		public void Show()
+		{
+			Debug.Log("[SuperAwesome] interstitial " + placementID + " shown");
+			open = true;
+			OnInterstitialWasOpened?.Invoke();
+			PlayerLoop.NextFrame(() => { if (open) OnClose(); });
+		}
+
 		public void Hide() { Debug.Log("[SuperAwesome] interstitial " + placementID + " hidden"); }
-		public void OnClose() { Debug.Log("[SuperAwesome] interstitial " + placementID + " closed"); OnInterstitialWasClosed?.Invoke(); }
+		public void OnClose() { Debug.Log("[SuperAwesome] interstitial " + placementID + " closed"); open = false; OnInterstitialWasClosed?.Invoke(); }
 	}
 }
 
@@ -95,17 +120,45 @@ namespace ChartboostSDK
 
 	public static class Chartboost
 	{
+		static bool cached;
 		public static event Action<CBLocation> didDisplayInterstitial, didCloseInterstitial, didClickInterstitial;
-		public static void cacheInterstitial(CBLocation location) { Debug.Log("[Chartboost] cache interstitial " + location + ": no ad"); }
-		public static bool hasInterstitial(CBLocation location) { return false; }
-		public static void showInterstitial(CBLocation location) { Debug.Log("[Chartboost] no interstitial to show"); }
+
+		public static void cacheInterstitial(CBLocation location)
+		{
+			cached = !NoFill.For("chartboost");
+			Debug.Log("[Chartboost] cache interstitial " + location + (cached ? "" : ": no ad"));
+		}
+
+		public static bool hasInterstitial(CBLocation location) { return cached; }
+
+		public static void showInterstitial(CBLocation location)
+		{
+			if (!cached) { Debug.Log("[Chartboost] no interstitial to show"); return; }
+			cached = false;
+			Debug.Log("[Chartboost] interstitial " + location + " shown");
+			didDisplayInterstitial?.Invoke(location);
+			PlayerLoop.NextFrame(() => { Debug.Log("[Chartboost] interstitial " + location + " closed"); didCloseInterstitial?.Invoke(location); });
+		}
 	}
 }
 
 public static class AdColony
 {
+	static string[] zones = new string[0];
 	public static event Action<bool> OnVideoFinished;
-	public static void Configure(string appVersion, string appId, params string[] zoneIds) { Debug.Log("[AdColony] configured " + appId); }
-	public static bool IsVideoAvailable(string zoneId) { return false; }
-	public static void ShowVideoAd(string zoneId) { Debug.Log("[AdColony] no video"); }
+
+	public static void Configure(string appVersion, string appId, params string[] zoneIds)
+	{
+		zones = NoFill.For("adcolony") ? new string[0] : zoneIds;
+		Debug.Log("[AdColony] configured " + appId + (zones.Length == 0 ? ": no video" : ""));
+	}
+
+	public static bool IsVideoAvailable(string zoneId) { return zones.Contains(zoneId); }
+
+	public static void ShowVideoAd(string zoneId)
+	{
+		if (!IsVideoAvailable(zoneId)) { Debug.Log("[AdColony] no video"); return; }
+		Debug.Log("[AdColony] video " + zoneId + " shown");
+		PlayerLoop.NextFrame(() => { Debug.Log("[AdColony] video " + zoneId + " finished"); OnVideoFinished?.Invoke(true); });
+	}
 }

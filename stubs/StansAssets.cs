@@ -1,6 +1,7 @@
 // Stand-ins for the Stan's Assets plug-ins (UM_*, AN_*, ISN_*, SA_Singleton, Android*, IOS*,
 // MobileNativeMessage). Billing always answers unpaid; a share writes its picture and text into
-// <data>/outbox; the package check answers from UNITY_PACKAGES. Each prints a [name] line.
+// <data>/outbox and takes the app's focus for a frame; the package check answers from
+// UNITY_PACKAGES. Each prints a [name] line.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -127,7 +128,7 @@ public class UM_NotificationController : SA_Singleton<UM_NotificationController>
 	}
 }
 
-/// <summary>A share: the picture and the text go into &lt;data&gt;/outbox.</summary>
+/// <summary>A share: the picture and the text go into &lt;data&gt;/outbox; the app loses the focus for a frame.</summary>
 static class Outbox
 {
 	internal static void Write(string target, string title, string text, Texture2D picture)
@@ -138,6 +139,9 @@ static class Outbox
 		File.WriteAllText(Path.Combine(folder, name + ".txt"), (title == null ? "" : title + "\n") + text);
 		if (picture != null) File.WriteAllBytes(Path.Combine(folder, name + ".png"), picture.EncodeToPNG());
 		Debug.Log("[Share] " + target + ": outbox/" + name + (picture != null ? ".png" : ".txt"));
+		// the share app takes the focus and hands it back when the user returns
+		PlayerLoop.Broadcast("OnApplicationFocus", false);
+		PlayerLoop.NextFrame(() => PlayerLoop.Broadcast("OnApplicationFocus", true));
 	}
 }
 

@@ -25,10 +25,12 @@ public class DrawingTests
 	public void LinesDotsAndTheEraser()
 	{
 		var game = new Game();
-		game.Run(Game.OnPage("press ToolLine set_isOn true", "press DrawerMain ChangeCurColor Color5", "drag 60 250 300 250", "tap 180 200", "shot line.png",
+		game.Run(Game.OnPage("press ToolLine set_isOn true", "drag 60 300 300 300", "press ToolFill set_isOn true", "press DrawerMain ChangeCurColor Color5",
+			"press ToolLine set_isOn true", "drag 60 250 300 250", "tap 180 200", "shot line.png",
 			"press DrawerMain UndoLastDraw", "shot undone.png", "press ToolEraser set_isOn true", "drag 60 250 300 250", "shot erased.png"));
 		var blue = (26, 77, 230);
 		Shot line = game.Shot("line.png"), undone = game.Shot("undone.png"), erased = game.Shot("erased.png");
+		Assert.True(line.Is(180, 300, Shot.Red));
 		Assert.True(line.Is(180, 250, blue) && line.Is(80, 250, blue) && line.Is(280, 250, blue));
 		Assert.True(line.Is(180, 200, blue));
 		Assert.True(line.Is(180, 230, Shot.White));
@@ -45,7 +47,7 @@ public class DrawingTests
 			"press DrawerMain UndoLastDraw", "shot back.png",
 			"down 180 220", "frames 8", "move 180 150", "move 180 60", "up 180 60", "shot deleted.png",
 			"press DrawerMain UndoLastDraw", "shot restored.png",
-			"press ToolEraser set_isOn true", "tap 180 220", "shot erased.png"));
+			"press ToolEraser set_isOn true", "tap 180 220", "shot erased.png", "press DrawerMain UndoLastDraw", "shot unerased.png"));
 		Shot placed = game.Shot("placed.png"), moved = game.Shot("moved.png"), back = game.Shot("back.png");
 		Assert.True(placed.Is(180, 220, Shot.Stamp));
 		Assert.DoesNotContain("CanvasScreen/SelectBar", game.UI(0));
@@ -55,6 +57,7 @@ public class DrawingTests
 		Assert.Equal(0, game.Shot("deleted.png").Count(Shot.Stamp));
 		Assert.True(game.Shot("restored.png").Is(180, 220, Shot.Stamp));
 		Assert.Equal(0, game.Shot("erased.png").Count(Shot.Stamp));
+		Assert.True(game.Shot("unerased.png").Is(180, 220, Shot.Stamp));
 	}
 
 	[Fact]

@@ -6,18 +6,19 @@ public class ServicesTests
 	[Fact]
 	public void InterstitialsTryTheNetworksInOrderThenAdmob()
 	{
-		foreach (string networks in new[] { "chartboost,admob", "adcolony", "unknown" })
+		foreach (var (networks, noFill, shown) in new[] { ("superawesome,admob", "", "superawesome"), ("chartboost,admob", "", "chartboost"),
+			("adcolony", "", "adcolony"), ("superawesome,chartboost", "superawesome,chartboost", "admob"), ("unknown", "", "admob"), ("admob", "admob", "none") })
 		{
 			var game = new Game();
 			game.PromoSettings("none", ("ad_networks", networks));
-			game.Run(Game.OnPage("press WindowManager CanvasToIndex", "frames 2", "ui"));
-			string first = networks.Split(',')[0];
-			Assert.Contains("event Advertising: Try Interstitial admob", game.Output);
-			Assert.Contains("event Advertising: Interstitial succes admob", game.Output);
-			Assert.Contains("[AdMob] interstitial closed", game.Output);
+			game.Env["UNITY_NO_FILL"] = noFill;
+			game.Run(Game.OnPage("key escape", "frames 2", "ui"));
+			foreach (string failed in noFill.Split(',', StringSplitOptions.RemoveEmptyEntries))
+				Assert.Contains("event Advertising: Interstitial failed " + failed, game.Output);
+			if (shown == "none") Assert.Contains("event Advertising: Interstitial not shown, reload admob", game.Output);
+			else Assert.Contains("event Advertising: Interstitial succes " + shown, game.Output);
 			Assert.Contains("IndexScreen", game.UI());
-			if (first == "unknown") Assert.Contains("Error: System.ArgumentException", game.Output);
-			else Assert.Contains("event Advertising: Interstitial failed " + first, game.Output);
+			if (networks == "unknown") Assert.Contains("Error: System.ArgumentException", game.Output);
 		}
 	}
 
@@ -32,12 +33,19 @@ public class ServicesTests
 
 		var superAwesome = new Game();
 		superAwesome.PromoSettings("none", ("use_superawesome_banner", 1));
-		superAwesome.Env["UNITY_DPI"] = "160";
-		superAwesome.Run("frames 3", "shot banner.png");
-		Assert.Contains("[SuperAwesome] banner YOUR_SUPERAWESOME_SMALL_BANNER_ID: no ad", superAwesome.Output);
-		Assert.Contains("event Advertising: Show Admob Banner", superAwesome.Output);
-		Assert.True(superAwesome.Output.IndexOf("[AdMob] banner 1") > superAwesome.Output.IndexOf("[SuperAwesome] banner"));
-		Shot shot = superAwesome.Shot("banner.png");
+		superAwesome.Run("frames 3");
+		Assert.Contains("event Advertising: Show SuperAwesome Banner", superAwesome.Output);
+		Assert.DoesNotContain("[AdMob] banner", superAwesome.Output);
+
+		var noFill = new Game();
+		noFill.PromoSettings("none", ("use_superawesome_banner", 1));
+		noFill.Env["UNITY_DPI"] = "160";
+		noFill.Env["UNITY_NO_FILL"] = "superawesome";
+		noFill.Run("frames 3", "shot banner.png");
+		Assert.Contains("[SuperAwesome] banner YOUR_SUPERAWESOME_SMALL_BANNER_ID: no ad", noFill.Output);
+		Assert.Contains("event Advertising: Show Admob Banner", noFill.Output);
+		Assert.True(noFill.Output.IndexOf("[AdMob] banner 1") > noFill.Output.IndexOf("[SuperAwesome] banner"));
+		Shot shot = noFill.Shot("banner.png");
 		Assert.True(shot.Is(5, 126, (217, 217, 217)) && shot.Is(5, 131, Shot.White));
 	}
 
@@ -83,8 +91,9 @@ public class ServicesTests
 	{
 		var game = new Game();
 		game.Env["UNITY_PACKAGES"] = "com.facebook.katana,com.whatsapp";
-		game.Run(Game.OnPage("tap 100 386", "press SaveLoad ShareOnNextFrame all", "frames 1", "press SaveLoad ShareOnNextFrame face", "press SaveLoad ShareOnNextFrame mail",
+		game.Run(Game.OnPage("tap 100 386", "press SaveLoad ShareOnNextFrame all", "frames 1", "ui", "press SaveLoad ShareOnNextFrame face", "press SaveLoad ShareOnNextFrame mail",
 			"press SaveLoad ShareOnNextFrame twit", "press SaveLoad ShareOnNextFrame whatsapp", "press SaveLoad ShareOniOS", "press WindowManager CanvasToIndex", "frames 2"));
+		Assert.DoesNotContain("WaitPanel", game.UI());
 		string outbox = Path.Combine(game.Data, "outbox");
 		Shot all = new Shot(Path.Combine(outbox, "share_1_all.png"));
 		Assert.True(all.Is(100 - 7, 386 - 133, Shot.Red));

@@ -95,8 +95,8 @@ public class StartTests
 	public void BarsDoWhatTheyAreWiredFor()
 	{
 		var game = new Game();
-		game.Run(Game.OnPage("press ExtendedBar ShowExtendBarStamp true", "press SelectBar DoShowBar stampbar",
-			"press ColorSlider SetValue 0.25,0", "press ToolEraser doPush", "ui", "frames 70", "ui", "press WindowManager ShowPagePicker", "ui"));
+		game.Run(Game.OnPage("frames 20", "press ExtendedBar ShowExtendBarStamp true", "press SelectBar DoShowBar stampbar", "press ColorSlider SetValue 0.25,0",
+			"press ToolEraser doPush", "ui", "frames 70", "ui", "press WindowManager ShowPagePicker", "ui", "press WindowManager OpenClearPage", "frames 20", "ui"));
 		Assert.Contains("ExtendedBar [Up=True]", game.UI());
 		Assert.Contains("SelectBar [ColorBarUp=False, StampBarUp=True]", game.UI());
 		Assert.Contains("ColorSlider value=0.25", game.UI());
@@ -104,5 +104,6 @@ public class StartTests
 		Assert.Contains("ToolFill [up=False]", game.UI());
 		Assert.Contains("ToolFill [up=False disabled]", game.UI(1));
 		Assert.Contains("PagePicker [shown=True]", game.UI(2));
+		Assert.Contains("ColorSlider value=0\n", game.UI(3));
 	}
 }

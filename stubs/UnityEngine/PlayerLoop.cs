@@ -84,7 +84,7 @@ namespace UnityEngine
 		static void Mouse(float x, float y, bool held) { Input.mouse = new Vector3(x, y, 0); Input.held = held; }
 		static void Up(float x, float y) { Mouse(x, y, false); Input.up = true; Frame(); Input.up = false; }
 
-		static void Broadcast(string message, object arg)
+		internal static void Broadcast(string message, object arg)
 		{
 			foreach (MonoBehaviour mb in Scene.Running()) Scene.Call(mb, message, arg);
 		}

@@ -77,11 +77,21 @@ namespace UnityEngine.UI
 		}
 	}
 
+	/// <summary>A change of the normalized position calls onValueChanged with it.</summary>
 	public class ScrollRect : Behaviour
 	{
+		Vector2 position = new Vector2(0, 1);
 		public RectTransform content;
-		public float horizontalNormalizedPosition;
-		public float verticalNormalizedPosition = 1;
+		public Events.UnityEvent<Vector2> onValueChanged = new Events.UnityEvent<Vector2>();
+		public float horizontalNormalizedPosition { get { return position.x; } set { SetPosition(new Vector2(value, position.y)); } }
+		public float verticalNormalizedPosition { get { return position.y; } set { SetPosition(new Vector2(position.x, value)); } }
+
+		void SetPosition(Vector2 value)
+		{
+			if (value.x == position.x && value.y == position.y) return;
+			position = value;
+			onValueChanged.Invoke(value);
+		}
 	}
 }
 
