@@ -37,8 +37,9 @@ public static class GoogleMobileAd
 
 	public static void LoadInterstitialAd()
 	{
-		Debug.Log("[AdMob] interstitial requested" + (NoFill.For("admob") ? ": no ad" : ""));
-		if (!NoFill.For("admob")) PlayerLoop.NextFrame(() => { Debug.Log("[AdMob] interstitial loaded"); OnInterstitialLoaded?.Invoke(); });
+		bool noAd = NoFill.For("admob");
+		Debug.Log("[AdMob] interstitial requested" + (noAd ? ": no ad" : ""));
+		if (!noAd) PlayerLoop.NextFrame(() => { Debug.Log("[AdMob] interstitial loaded"); OnInterstitialLoaded?.Invoke(); });
 	}
 
 	public static void ShowInterstitialAd()
@@ -68,8 +69,9 @@ namespace SuperAwesome
 		{
 			PlayerLoop.NextFrame(() => {
 				if (!gameObject.activeInHierarchy) return;
-				Debug.Log("[SuperAwesome] banner " + placementID + (NoFill.For("superawesome") ? ": no ad" : " loaded"));
-				if (NoFill.For("superawesome")) OnBannerError?.Invoke();
+				bool noAd = NoFill.For("superawesome");
+				Debug.Log("[SuperAwesome] banner " + placementID + (noAd ? ": no ad" : " loaded"));
+				if (noAd) OnBannerError?.Invoke();
 				else OnBannerWasLoaded?.Invoke();
 			});
 		}
@@ -90,8 +92,9 @@ namespace SuperAwesome
 		IEnumerator Load()
 		{
 			yield return null;
-			Debug.Log("[SuperAwesome] interstitial " + placementID + (NoFill.For("superawesome") ? ": no ad" : " loaded"));
-			if (NoFill.For("superawesome")) OnInterstitialError?.Invoke();
+			bool noAd = NoFill.For("superawesome");
+			Debug.Log("[SuperAwesome] interstitial " + placementID + (noAd ? ": no ad" : " loaded"));
+			if (noAd) OnInterstitialError?.Invoke();
 			else OnInterstitialWasLoaded?.Invoke();
 		}
 
