@@ -335,20 +335,20 @@ public class AdvertisingManager : MonoBehaviour
 		BusyWithInterstitial = true;
 		//First try the iniSettings-fetched adnetworks
 		if (SettingsIni.iniSettings.ad_networks != string.Empty) {
-			try {
-				//If we cannot find an AdvertisingNetwork for the ini-settings, Enum.passing will throw an error
-				string adNetwork;
-				AdvertisingNetworks network;
-				foreach (string wanted in wantedAdNetworks) {
+			string adNetwork;
+			AdvertisingNetworks network;
+			foreach (string wanted in wantedAdNetworks) {
+				//If we cannot find an AdvertisingNetwork for the ini-settings, Enum.passing will throw an error, and the next one is tried
+				try {
 					adNetwork = wanted.Trim ();
 					network = (AdvertisingNetworks)Enum.Parse (typeof(AdvertisingNetworks), adNetwork);	
 					//As soon as one works, break from this loop
 					showSuccess = showSpecificInterstitial (network);
 					if (showSuccess)
 						break;
+				} catch (Exception e) {
+					Debug.LogError (e.ToString ());
 				}
-			} catch (Exception e) {
-				Debug.LogError (e.ToString ());
 			}
 		}
 		//If that is not a succes, try ans show admob

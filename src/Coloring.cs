@@ -238,7 +238,8 @@ public class Coloring : MonoBehaviour {
 		int offsetLeft = Mathf.RoundToInt((Screen.width - kleurplaatTexture.width * scaleFactor)/2); 
 		int offsetBottom = Mathf.RoundToInt((Singleton<CanvasBackground>.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor)/2); 
 		
-		//Old resized image becomes garbage..
+		//Old resized image and its texture become garbage..
+		if(kleurplaatRenderer.sprite != null) Destroy( kleurplaatRenderer.sprite.texture );
 		Destroy( kleurplaatRenderer.sprite );
 		
 		//Init the resized image into the renderer
@@ -286,7 +287,7 @@ public class Coloring : MonoBehaviour {
 		
 		// Dont draw on the lines (which are allways in the borders of the canvas
 		for (int i = 0; i < numberOfPixels; i++){
-			boolReadingColor[i] = (readingColors[i].b < 0.9f);
+			boolReadingColor[i] = (readingColors[i].b < 0.9f * 255);
 		}
 			
 		for (int i=0; i<Screen.width; i++){

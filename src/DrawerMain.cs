@@ -354,8 +354,11 @@ public class DrawerMain : MonoBehaviour {
 
 	private void cancelCurrentDraggingAction(){
 		
+		dragTarget.transform.localPosition = dragBeginPosition;
+		dragTarget.GetComponent<SpriteRenderer>().sortingOrder = Mathf.RoundToInt(dragBeginPosition.z * -100);
 		boolBeginFired = false;				
 		boolDragging = false;
+		boolWiggleShown = false;
 		stampMotherTouched = false;
 		dragTarget = null;
 		stampWasteBasket.SetActive(false);

@@ -38,7 +38,7 @@ public class EraserDrawer : MonoBehaviour, IDrawer {
 	
 	public GameObject settingsPopup;
 	
-	public float lineThickness = 0.06f * Screen.height;
+	public float lineThickness;
 	private int maxNumberOffPointsPerLine = 1000;
 	public int SortingLayer {get; set;}
 	
@@ -50,6 +50,8 @@ public class EraserDrawer : MonoBehaviour, IDrawer {
 	
 	public void AppStart(){	
 		
+		lineThickness = 0.06f * Screen.height;
+
 		////EraserLine///////////////////////////////
 
 		lineMaterialThickline = Resources.Load("LineMaterialsSolid/Thickline") as Material;
@@ -167,7 +169,7 @@ public class EraserDrawer : MonoBehaviour, IDrawer {
 		
 		lineSegment =(Vector2) (prevPoint - touchPosition);
 		
-		if(lineSegment.magnitude > lineThickness * 1f){
+		if(lineSegment.magnitude > lineThickness * 1f && pointCounter < maxNumberOffPointsPerLine - 2){
 
 			if(pointCounter < 2){
 				linePoints[lineCounter][pointCounter] = touchPosition;
@@ -212,6 +214,7 @@ public class EraserDrawer : MonoBehaviour, IDrawer {
 		if(!eraseLine && Time.realtimeSinceStartup - timeStartTouch < timeTresholdClickOrDrag){
 			DrawerMain.instance.DragTarget.SetActive(false);
 			DrawerMain.instance.addToUndoStack(new UndoStackObject(DrawerMain.instance.DragTarget, UndoAction.removestamp, DrawerMain.instance.DragTarget.transform.localPosition));
+			pointCounter = 0;
 		}else{
 			
 			if(!startLineDrawn) DrawStartLine();
@@ -249,9 +252,12 @@ public class EraserDrawer : MonoBehaviour, IDrawer {
 
 	public void CancelCurrentDrawingAction(){
 		Debug.Log("Remove Eraser Line");
+		if(startLineDrawn) DrawerMain.instance.UndoLastDraw();
 		VectorLine.Destroy(ref myLine[lineCounter]);
 		pointCounter = 0;
 		InitObject();
+		eraseLine = false;
+		startLineDrawn = false;
 	}
 
 

@@ -27,11 +27,12 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 
 	private Color curColor = Color.black;
 
-	public float lineThickness = 0.02f * Screen.height;
+	public float lineThickness;
 	private int maxNumberOffPointsPerLine = 1000;
 	public int SortingLayer {get; set;}
 
 	public void AppStart(){
+		lineThickness = 0.02f * Screen.height;
 		lineMaterial = Resources.Load("LineMaterialsSolid/Thickline") as Material;
 		lineCap = Resources.Load("LinecapTextures/ThickLine") as Texture2D;
 
@@ -124,6 +125,7 @@ public class LineDrawer : MonoBehaviour, IDrawer {
 	}
 
 	public void CancelCurrentDrawingAction(){
+		DrawerMain.instance.UndoLastDraw();
 		VectorLine.Destroy(ref myLine);
 		lineCounter++;
 		InitObject();

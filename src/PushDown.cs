@@ -18,6 +18,6 @@ public class PushDown : MonoBehaviour {
 
 	private IEnumerator disableAnimation( Animator anim ){
 		yield return new WaitForSeconds(2f);
-		anim.gameObject.GetComponent<Animator>().enabled = false;
+		if(!anim.GetBool("up")) anim.gameObject.GetComponent<Animator>().enabled = false;
 	}
 }

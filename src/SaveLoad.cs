@@ -343,9 +343,9 @@ public class SaveLoad : Singleton<SaveLoad>
 
         fullCamera.GetComponent<Camera>().Render();
 
-        savingTextureClean.ReadPixels(CanvasRectangle, 0, 0, false);
-        savingTextureClean.Apply();
-        fullCamera.gameObject.SetActive(true);
+        savingTextureFull.ReadPixels(CanvasRectangle, 0, 0, false);
+        savingTextureFull.Apply();
+        fullCamera.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -563,26 +563,37 @@ public class SaveLoad : Singleton<SaveLoad>
         if (fileExtension != null)
         {
             Stream readStream = UnifiedIO.File.GetReadStream(filenaam + fileExtension);
-
-            if (fileExtension == ".xml")
+            try
             {
-                XmlSerializer xmlRead = new XmlSerializer(myXMLStampList.GetType());
-                XmlReaderSettings readerSettings = new XmlReaderSettings();
-                // Without a resolver, external entities and DTDs in the file are not fetched.
-                readerSettings.XmlResolver = null;
-                XmlReader xmlReader = XmlReader.Create(readStream, readerSettings);
-                myXMLStampList = xmlRead.Deserialize(xmlReader) as List<StampSaveObject>;
-            }
-            else if (fileExtension == ".csl")
-            {
-                BinaryFormatter binFormatter = new BinaryFormatter();
-                // The binder limits deserialization to the stamp types. Anything else throws a
-                // SerializationException.
-                binFormatter.Binder = new StampListBinder();
+                if (fileExtension == ".xml")
+                {
+                    XmlSerializer xmlRead = new XmlSerializer(myXMLStampList.GetType());
+                    XmlReaderSettings readerSettings = new XmlReaderSettings();
+                    // Without a resolver, external entities and DTDs in the file are not fetched.
+                    readerSettings.XmlResolver = null;
+                    XmlReader xmlReader = XmlReader.Create(readStream, readerSettings);
+                    myXMLStampList = xmlRead.Deserialize(xmlReader) as List<StampSaveObject>;
+                }
+                else if (fileExtension == ".csl")
+                {
+                    BinaryFormatter binFormatter = new BinaryFormatter();
+                    // The binder limits deserialization to the stamp types. Anything else throws a
+                    // SerializationException.
+                    binFormatter.Binder = new StampListBinder();
 
-                myXMLStampList = binFormatter.Deserialize(readStream) as List<StampSaveObject>;
+                    myXMLStampList = binFormatter.Deserialize(readStream) as List<StampSaveObject>;
+                }
             }
-            readStream.Close();
+            catch
+            {
+                // A corrupt file still hides the stamp bar before the error goes on to the caller.
+                stampBar.SetActive(false);
+                throw;
+            }
+            finally
+            {
+                readStream.Close();
+            }
             foreach (StampSaveObject obj in myXMLStampList)
             {
                 // Null entries in the list are skipped.

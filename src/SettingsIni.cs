@@ -51,7 +51,7 @@ public class SettingsIni : MonoBehaviour {
         iniSettings.ad_networks = PlayerPrefs.GetString("ad_networks");
         iniSettings.use_superawesome_banner = PlayerPrefs.GetInt("use_superawesome_banner");
 
-        if ((float)DateTime.Now.ToOADate () - PlayerPrefs.GetFloat ("lastConfigUpdate") > (iniSettings.configUpdate / 24))
+        if ((float)DateTime.Now.ToOADate () - PlayerPrefs.GetFloat ("lastConfigUpdate") > (iniSettings.configUpdate / 24f))
             StartCoroutine (UpdateSettingsFromWebService ());
     }
 
@@ -61,6 +61,7 @@ public class SettingsIni : MonoBehaviour {
         yield return www;
 
         string xml = www.text;
+        www.Dispose ();
 
         try {
             IniSettings testini = SettingsIni.Deserialize<IniSettings> (xml);

@@ -318,6 +318,7 @@ public class SettingsLocale : MonoBehaviour {
 	}
 	
 	void LoadOtherAppTitles() {
+		OtherAppTitles.Clear();
 		switch(Application.systemLanguage) {
 		case SystemLanguage.Dutch:	
 			firstPartOffPromoText = "Onze gratis";
@@ -488,7 +489,7 @@ public class SettingsLocale : MonoBehaviour {
 			if(firstPart != string.Empty) {
 				firstPart += " ";
 			}
-			return firstPart + " " + lastPartOffPromoText;
+			return firstPart + lastPartOffPromoText;
 		}		
 	}
 }

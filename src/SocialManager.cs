@@ -45,6 +45,10 @@ public class SocialManager : MonoBehaviour
         initSharePopup();
     }
 
+    void OnDestroy() {
+        AndroidNativeUtility.OnPackageCheckResult -= OnPackageCheckResult;
+    }
+
     // Method that handles the share button in the app promotion popup
     public void ShareAppOnFacebook() {
         // Without Facebook this falls back to the page. The popup is closed in both cases.

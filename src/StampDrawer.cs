@@ -66,6 +66,7 @@ public class StampDrawer : MonoBehaviour, IDrawer {
 	}
 
 	public void CancelCurrentDrawingAction(){
+		DrawerMain.instance.UndoLastDraw();
 		Destroy(curStampObject);
 		curStampObject = null;
 	}

@@ -27,7 +27,9 @@ public class DrawingTests
 		var game = new Game();
 		game.Run(Game.OnPage("press ToolLine set_isOn true", "drag 60 300 300 300", "press ToolFill set_isOn true", "press DrawerMain ChangeCurColor Color5",
 			"press ToolLine set_isOn true", "drag 60 250 300 250", "tap 180 200", "shot line.png",
-			"press DrawerMain UndoLastDraw", "shot undone.png", "press ToolEraser set_isOn true", "drag 60 250 300 250", "shot erased.png"));
+			"press DrawerMain UndoLastDraw", "shot undone.png", "press ToolEraser set_isOn true", "drag 60 250 300 250", "shot erased.png", "down 310 350")
+			.Concat(Enumerable.Range(1, 560).Select(i => "move " + (int)(180 + 130 * Math.Cos(i * Math.PI / 9)) + " " + (int)(350 + 130 * Math.Sin(i * Math.PI / 9))))
+			.Append("up 310 350").ToArray());
 		var blue = (26, 77, 230);
 		Shot line = game.Shot("line.png"), undone = game.Shot("undone.png"), erased = game.Shot("erased.png");
 		Assert.True(line.Is(180, 300, Shot.Red));
@@ -36,6 +38,7 @@ public class DrawingTests
 		Assert.True(line.Is(180, 230, Shot.White));
 		Assert.True(undone.Is(180, 250, blue) && undone.Is(180, 200, Shot.White));
 		Assert.True(erased.Is(180, 250, Shot.White) && erased.Is(100, 250, Shot.White));
+		Assert.DoesNotContain("IndexOutOfRangeException", game.Output);
 	}
 
 	[Fact]
@@ -47,7 +50,11 @@ public class DrawingTests
 			"press DrawerMain UndoLastDraw", "shot back.png",
 			"down 180 220", "frames 8", "move 180 150", "move 180 60", "up 180 60", "shot deleted.png",
 			"press DrawerMain UndoLastDraw", "shot restored.png",
-			"press ToolEraser set_isOn true", "tap 180 220", "shot erased.png", "press DrawerMain UndoLastDraw", "shot unerased.png"));
+			"press ToolEraser set_isOn true", "tap 180 220", "shot erased.png", "press DrawerMain UndoLastDraw", "shot unerased.png",
+			"down 180 220", "move 190 225", "up 190 225", "shot tapped.png", "press ToolFill set_isOn true", Game.Tap(Game.Left),
+			"press ToolEraser set_isOn true", "drag 100 440 140 440", "shot stroke.png", "frames 1",
+			"down 100 250", "move 150 250", "pinch 150 250 200 250 150 250 200 250 1", "up 200 250", "press DrawerMain UndoLastDraw", "shot cancelled.png",
+			"press ToolStamp set_isOn true", "tap 250 200", "press ToolEraser set_isOn true", "tap 250 200", "shot last.png"));
 		Shot placed = game.Shot("placed.png"), moved = game.Shot("moved.png"), back = game.Shot("back.png");
 		Assert.True(placed.Is(180, 220, Shot.Stamp));
 		Assert.DoesNotContain("CanvasScreen/SelectBar", game.UI(0));
@@ -58,6 +65,13 @@ public class DrawingTests
 		Assert.True(game.Shot("restored.png").Is(180, 220, Shot.Stamp));
 		Assert.Equal(0, game.Shot("erased.png").Count(Shot.Stamp));
 		Assert.True(game.Shot("unerased.png").Is(180, 220, Shot.Stamp));
+		// a tap that moves a little still only takes the stamp, and leaves no point for the next stroke
+		Assert.Equal(0, game.Shot("tapped.png").Count(Shot.Stamp));
+		Shot stroke = game.Shot("stroke.png");
+		Assert.True(stroke.Is(120, 440, Shot.White) && stroke.Is(120, 392, Shot.Red));
+		// a stroke cancelled by a second finger leaves no undo step behind, and the next tap takes a stamp again
+		Assert.True(game.Shot("cancelled.png").Is(120, 440, Shot.Red));
+		Assert.Equal(0, game.Shot("last.png").Count(Shot.Stamp));
 	}
 
 	[Fact]
