@@ -67,7 +67,6 @@ public class StampDrawer : MonoBehaviour, IDrawer {
 
 	public void CancelCurrentDrawingAction(){
 		DrawerMain.instance.UndoLastDraw();
-		Destroy(curStampObject);
 		curStampObject = null;
 	}
 
