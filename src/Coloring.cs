@@ -26,9 +26,6 @@ public class Coloring : MonoBehaviour {
 	Color32[] readingColors;
 	public bool[] boolReadingColor;
 	private bool doReadCanvas;
-	
-	private int xp;
-	private int xq;
 
 	private AfterClearDelegate afterClearDelegate;
 	

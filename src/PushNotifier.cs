@@ -22,9 +22,9 @@ public class PushNotifier : MonoBehaviour {
         if (!NotificationsScheduled && Application.platform == RuntimePlatform.Android) {
 			// Delays are 86400 s (one day) and 604800 s (seven days). The flag prevents scheduling
 			// them twice in one session.
-			int l_iD = SA_Singleton<UM_NotificationController>.instance.ScheduleLocalNotification(SettingsTheme.AppName, SettingsLocale.PushText1, 86400);
+			SA_Singleton<UM_NotificationController>.instance.ScheduleLocalNotification(SettingsTheme.AppName, SettingsLocale.PushText1, 86400);
 			// ScheduleLocalNotification accepts timer in seconds
-			l_iD = SA_Singleton<UM_NotificationController>.instance.ScheduleLocalNotification(SettingsTheme.AppName, SettingsLocale.PushText2, 604800);
+			SA_Singleton<UM_NotificationController>.instance.ScheduleLocalNotification(SettingsTheme.AppName, SettingsLocale.PushText2, 604800);
 			NotificationsScheduled = true;
 		}
 	}

@@ -549,7 +549,6 @@ public class SaveLoad : Singleton<SaveLoad>
         // The stamp bar stays active only while stamps are being recreated.
         stampBar.SetActive(true);
         List<StampSaveObject> myXMLStampList = new List<StampSaveObject>();
-        string uaa;
         string fileExtension = null;
         // The .xml file is used in preference to .csl. If neither exists, no stamps are loaded.
         if (UnifiedIO.File.Exists(filenaam + ".xml"))

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class SetPerformance : MonoBehaviour {
 	public GameObject mainCam;
@@ -94,8 +93,6 @@ public class SetPerformance : MonoBehaviour {
 	private int performanceStep;
 	private float frameCount = 0;
 	private float dt = 0.0f;
-	static Dictionary<string, int> xr;
-	static Dictionary<string, int> xs;
 	private float deltaTime = 0f;
 
 	private void testPerformanceOptions() {
