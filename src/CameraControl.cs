@@ -8,11 +8,11 @@ public class CameraControl : MonoBehaviour
 	void Awake()
 	{
 		if ((Screen.height % 2 == 0)) {
-			transform.gameObject.GetComponent<Camera>().orthographicSize = (int)(Screen.height / 2);
+			GetComponent<Camera>().orthographicSize = Screen.height / 2;
             transform.position = new Vector3(Screen.width / 2, Screen.height / 2, -10);
 		} else {
-			transform.gameObject.GetComponent<Camera>().orthographicSize = (Screen.height / 2) + 0.5f;
-			transform.position = new Vector3(Screen.width / 2,((int)(Screen.height / 2) + 0.5f), -10);			
+			GetComponent<Camera>().orthographicSize = (Screen.height / 2) + 0.5f;
+			transform.position = new Vector3(Screen.width / 2,(Screen.height / 2 + 0.5f), -10);			
 		}
 	}
 	

@@ -217,7 +217,7 @@ public class Coloring : MonoBehaviour {
 		kleurplaatTexture.LoadImage(bindata.bytes);
 		
 		//calculating the needed scalefactor
-		float scaleFactor = Mathf.Min( (float)Singleton<CanvasBackground>.Instance.CanvasHeight / (float)kleurplaatTexture.height, (float)Screen.width / (float)kleurplaatTexture.width) * 0.9f; 
+		float scaleFactor = Mathf.Min( (float)Singleton<CanvasBackground>.Instance.CanvasHeight / kleurplaatTexture.height, (float)Screen.width / kleurplaatTexture.width) * 0.9f; 
 		
 		/* 
 			Because of rounding to integers when generating the image into our world 
@@ -228,7 +228,7 @@ public class Coloring : MonoBehaviour {
 			small.
 		 */
 		float prospectedPixelsHeight = kleurplaatTexture.height * scaleFactor;
-		scaleFactor /= ((float)prospectedPixelsHeight / Mathf.FloorToInt(prospectedPixelsHeight));
+		scaleFactor /= (prospectedPixelsHeight / Mathf.FloorToInt(prospectedPixelsHeight));
 		
 		
 		//calculate the position of the kleurplaat within the maximum canvas

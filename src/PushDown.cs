@@ -4,9 +4,9 @@ using System.Collections;
 public class PushDown : MonoBehaviour {
 
 	public void doPush(){
-		Animator[] animators = transform.parent.gameObject.GetComponentsInChildren<Animator>() as Animator[];
+		Animator[] animators = transform.parent.gameObject.GetComponentsInChildren<Animator>();
 		foreach (Animator anim in animators){
-			if(anim.gameObject == transform.gameObject){
+			if(anim.gameObject == gameObject){
 				anim.enabled = true;
 				anim.SetBool("up", true);
 			} else if(anim.GetBool("up")){
@@ -18,6 +18,6 @@ public class PushDown : MonoBehaviour {
 
 	private IEnumerator disableAnimation( Animator anim ){
 		yield return new WaitForSeconds(2f);
-		if(!anim.GetBool("up")) anim.gameObject.GetComponent<Animator>().enabled = false;
+		if(!anim.GetBool("up")) anim.enabled = false;
 	}
 }

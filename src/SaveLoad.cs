@@ -341,7 +341,7 @@ public class SaveLoad : Singleton<SaveLoad>
     {
         fullCamera.gameObject.SetActive(true);
 
-        fullCamera.GetComponent<Camera>().Render();
+        fullCamera.Render();
 
         savingTextureFull.ReadPixels(CanvasRectangle, 0, 0, false);
         savingTextureFull.Apply();
@@ -355,7 +355,7 @@ public class SaveLoad : Singleton<SaveLoad>
     {
         fullCamera.gameObject.SetActive(true);
         RenderTexture.active = this.renderTexture;
-        fullCamera.GetComponent<Camera>().Render();
+        fullCamera.Render();
 
         sharingTexture.ReadPixels(CanvasShareRectangle, 0, 0, false);
         sharingTexture.Apply();
