@@ -59,8 +59,8 @@ public class Coloring : MonoBehaviour {
 		// Set up render so we can draw floodfill objects on it
 		kleurplaatRenderer = gameObject.GetComponent<SpriteRenderer>();
 		
-		readingTexture = new Texture2D(Screen.width, Singleton<CanvasBackground>.Instance.CanvasHeight, TextureFormat.RGB24, false);
-		boolReadingColor = new bool[Screen.width * Singleton<CanvasBackground>.Instance.CanvasHeight];
+		readingTexture = new Texture2D(Screen.width, CanvasBackground.Instance.CanvasHeight, TextureFormat.RGB24, false);
+		boolReadingColor = new bool[Screen.width * CanvasBackground.Instance.CanvasHeight];
 		gameObject.renderer.sortingLayerID = 2;
 	}
 	
@@ -115,7 +115,7 @@ public class Coloring : MonoBehaviour {
 			DrawerMain.instance.SetFloodfillEnabled(false);
 			DrawerMain.instance.DrawingEnabled = true;
 			
-			Singleton<SaveLoad>.Instance.DrawDrawingOnCanvas(name);
+			SaveLoad.Instance.DrawDrawingOnCanvas(name);
 			
 			DrawerMain.instance.DrawingEnabled = true;
 			DrawerMain.instance.SetFloodfillEnabled(false);
@@ -171,7 +171,7 @@ public class Coloring : MonoBehaviour {
 			DrawerMain.instance.ClearCanvas();
 		}
 		
-		Singleton<ZoomContainer>.Instance.ResetZoom();
+		ZoomContainer.Instance.ResetZoom();
 		
 		yield return 1;
 		
@@ -217,7 +217,7 @@ public class Coloring : MonoBehaviour {
 		kleurplaatTexture.LoadImage(bindata.bytes);
 		
 		//calculating the needed scalefactor
-		float scaleFactor = Mathf.Min( (float)Singleton<CanvasBackground>.Instance.CanvasHeight / kleurplaatTexture.height, (float)Screen.width / kleurplaatTexture.width) * 0.9f; 
+		float scaleFactor = Mathf.Min( (float)CanvasBackground.Instance.CanvasHeight / kleurplaatTexture.height, (float)Screen.width / kleurplaatTexture.width) * 0.9f; 
 		
 		/* 
 			Because of rounding to integers when generating the image into our world 
@@ -233,7 +233,7 @@ public class Coloring : MonoBehaviour {
 		
 		//calculate the position of the kleurplaat within the maximum canvas
 		int offsetLeft = Mathf.RoundToInt((Screen.width - kleurplaatTexture.width * scaleFactor)/2); 
-		int offsetBottom = Mathf.RoundToInt((Singleton<CanvasBackground>.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor)/2); 
+		int offsetBottom = Mathf.RoundToInt((CanvasBackground.Instance.CanvasHeight - kleurplaatTexture.height * scaleFactor)/2); 
 		
 		//Old resized image and its texture become garbage..
 		if(kleurplaatRenderer.sprite != null) Destroy( kleurplaatRenderer.sprite.texture );
@@ -245,7 +245,7 @@ public class Coloring : MonoBehaviour {
 	
 		//Setting the offset of the kleurplaat 
 
-		kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - Singleton<ZoomContainer>.Instance.transform.localPosition.x,offsetBottom - Singleton<ZoomContainer>.Instance.transform.localPosition.y, 0);
+		kleurplaatRenderer.transform.localPosition = new Vector3(offsetLeft - ZoomContainer.Instance.transform.localPosition.x,offsetBottom - ZoomContainer.Instance.transform.localPosition.y, 0);
 		
 		//Calculating all parts of the kleurplaat that can be filled when using floodfill		
 		this.ScanForFloodfill();
@@ -266,7 +266,7 @@ public class Coloring : MonoBehaviour {
 		kleurplaatTexture.wrapMode = TextureWrapMode.Clamp;
 		
 		if(doLoadSavedDrawing){
-			Singleton<SaveLoad>.Instance.DrawDrawingOnCanvas(naam);
+			SaveLoad.Instance.DrawDrawingOnCanvas(naam);
 			loadedDrawingGameObject.SetActive(true);
 		}
 	}
@@ -274,8 +274,8 @@ public class Coloring : MonoBehaviour {
 	//used to scan which parts of a kleurplaat are all eligible for being filled
 	public void ScanForFloodfill() {
 		
-		Singleton<SaveLoad>.Instance.fetchTextureClean();
-		readingTexture = Singleton<SaveLoad>.Instance.SavingTextureClean;
+		SaveLoad.Instance.fetchTextureClean();
+		readingTexture = SaveLoad.Instance.SavingTextureClean;
 		readingColors = readingTexture.GetPixels32();
 	
 		int offsetHeight = readingColors.Length - Screen.width;

@@ -34,7 +34,7 @@ public class InitColoringpageIndex : MonoBehaviour {
 	// SaveLoad makes its textures in its Start, so the gallery waits a frame
 	private IEnumerator loadSavedDrawings () {
 		yield return null;
-		foreach (KeyValuePair<string, DateTime> file in Singleton<SaveLoad>.Instance.getSavedDrawingFileNames().OrderByDescending(f => f.Value)) {
+		foreach (KeyValuePair<string, DateTime> file in SaveLoad.Instance.getSavedDrawingFileNames().OrderByDescending(f => f.Value)) {
 			AdSavedThumb(file.Key.Replace("_total.png", ""), file.Key);
 		}
 		SavedDrawingsLoaded = true;
@@ -45,10 +45,10 @@ public class InitColoringpageIndex : MonoBehaviour {
 		GameObject thumbObject = createThumbnail(name, null, savedDrawingContent);
 		ColoringPageThumbnail thumbnail = thumbObject.GetComponent<ColoringPageThumbnail>();
 		thumbnail.IsSavedDrawing = true;
-		thumbnail.IsColoringPage = !name.StartsWith(Singleton<SaveLoad>.Instance.SubDirectoryClear + "/");
+		thumbnail.IsColoringPage = !name.StartsWith(SaveLoad.Instance.SubDirectoryClear + "/");
 		thumbnail.IsMysteryColoringPage = name.StartsWith("mystery/");
 
-		Texture2D texture = Singleton<SaveLoad>.Instance.GetTextureFromDisk(thumbnailFile);
+		Texture2D texture = SaveLoad.Instance.GetTextureFromDisk(thumbnailFile);
 		GameObject image = new GameObject("ClearColoringpageImage");
 		image.AddComponent<RectTransform>();
 		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));

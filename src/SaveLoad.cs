@@ -168,7 +168,7 @@ public class SaveLoad : Singleton<SaveLoad>
         DrawerMain.instance.BoolSaveNecessary = false;
 
         // Zoom is reset before capture so the render matches the unzoomed canvas.
-        Singleton<ZoomContainer>.Instance.ResetZoom();
+        ZoomContainer.Instance.ResetZoom();
         string directoryFileName = String.Empty;
         if (coloringPage.CurrentType == ColoringPageTypes.CleanColoringPage)
         {

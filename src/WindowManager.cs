@@ -86,7 +86,7 @@ public class WindowManager : MonoBehaviour {
 
 	// the back button of the canvas: the interstitial comes first, then CanvasToIndexPhase2
 	public void CanvasToIndex() {
-		Singleton<SaveLoad>.Instance.SaveTotalDrawing();
+		SaveLoad.Instance.SaveTotalDrawing();
 		DrawerMain.instance.DrawingEnabled = false;
 		AdvertisingManager.instance.ShowInterstitial();
 	}
