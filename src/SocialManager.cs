@@ -100,9 +100,6 @@ public class SocialManager : MonoBehaviour
         if (res.IsFailed && res.packageName == "com.facebook.katana") {
             PopupManager.instance.RemovePromoFromAvailableList(PopupType.FacebookShareApp);
         }
-        if (res.IsFailed && res.packageName == "com.facebook.katana") {
-            PopupManager.instance.RemovePromoFromAvailableList(PopupType.FacebookShareApp);
-        }   
         
         if (res.IsSucceeded && res.packageName == "com.twitter.android") {
             twitterButton.SetActive(true);
@@ -129,7 +126,7 @@ public class SocialManager : MonoBehaviour
     public void ShareImageFromGallery(string mode) {
         // ColoringPageThumbnail.activeThumbnail must be set. The image is read from disk before
         // the mode is checked, even for an unmatched mode.
-        var image = Singleton<SaveLoad>.Instance.GetTextureFromDisk(
+        var image = SaveLoad.Instance.GetTextureFromDisk(
                         ColoringPageThumbnail.activeThumbnail.ColoringPageName + "_share.png"); 
         // Any mode other than these five strings shares nothing. Mail and WhatsApp use an Android
         // share intent aimed at that target.
